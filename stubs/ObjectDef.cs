@@ -79,18 +79,15 @@ public class Constraint
   public Constraint(string strName) { mName = strName; }
 }
 
+// The placement solver is not rebuilt, so the constraints keep only their names.
 public class EdgeDistanceConstraint : Constraint
 {
-  public Area mArea;
-  public float mDistance;
-  public EdgeDistanceConstraint(string strName, Area area, float nDistance) : base(strName) { mArea = area; mDistance = nDistance; }
+  public EdgeDistanceConstraint(string strName, Area area, float nDistance) : base(strName) { }
 }
 
 public class ClassDistanceConstraint : Constraint
 {
-  public Class mClass;
-  public float mDistance;
-  public ClassDistanceConstraint(string strName, Class cClass, float nDistance) : base(strName) { mClass = cClass; mDistance = nDistance; }
+  public ClassDistanceConstraint(string strName, Class cClass, float nDistance) : base(strName) { }
 }
 
 public class Area
