@@ -116,7 +116,7 @@ public partial class RMScript : RandomMap
     }
 
     // * Ensure population is never reached anyway
-    TriggerCondition_PlayerPopulation(playerID, "<", 180);
+    TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 
     // * Stop spawning barbarians when campaign objective is done
     TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
@@ -263,7 +263,7 @@ public partial class RMScript : RandomMap
     }
 
     // * Ensure population is never reached anyway
-    TriggerCondition_PlayerPopulation(playerID, "<", 180);
+    TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 
     // * Stop spawning barbarians when campaign objective is done
     TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
