@@ -157,7 +157,7 @@ public partial class RMScript : RandomMap
     string campPrefix = "UtilsCA_CAMPL_";
     string noEvents = "true";
     string destination = null;
-    int mainTrigger = -1;
+    int loopTrigger = -1;
     int moveTrigger = -1;
     int spawnTrigger = -1;
     int factoryArmyID = -1;
@@ -215,7 +215,7 @@ public partial class RMScript : RandomMap
       if (bForceArmy)
       {
         // Need a separate trigger to loop after delay instead of on attack
-        mainTrigger = CreateTrigger(campPrefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+        loopTrigger = CreateTrigger(campPrefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
         TriggerCondition_Timer(nLoopDelay);
 
         // Build all insurgents into a force that will move onto the player
@@ -224,9 +224,9 @@ public partial class RMScript : RandomMap
 
       // Build all insurgents into a force that will move onto the player
       moveTrigger = CreateTrigger(campPrefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
-      // Passing mainTrigger links the move to the loop trigger. It stays -1 when bForceArmy is
+      // This links the move to the loop trigger. loopTrigger stays -1 when bForceArmy is
       // false.
-      TriggerEffect_ArmyMove(playerID, armyID, strTargetLoc, "true", mainTrigger);
+      TriggerEffect_ArmyMove(playerID, armyID, strTargetLoc, "true", loopTrigger);
     }
 
     // Trigger the deployment
